@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Copies the rotation of another object every frame and shifts itself right by twice boundaryRH
-/// when that object nears the left edge.
+/// Copies the rotation of another object every frame and stands twice boundaryRH to its right
+/// while that object nears the left edge.
 /// </summary>
 public class MirrorParentScreenEdge : MonoBehaviour {
 
@@ -19,9 +19,9 @@ public class MirrorParentScreenEdge : MonoBehaviour {
 		// example, with boundaryLH -8, the check passes once x is at or below -7.5.
 		if (edgeMirrorObject.transform.position.x <= GameController.gc.boundaryLH + 0.5f)
 		{
-			// This adds 2 * boundaryRH and does not set a position. It runs again on every frame
-			// the condition holds, so the offset can build up.
-			transform.position += new Vector3(GameController.gc.boundaryRH, 0, 0) * 2f;
+			// This sets the position to the followed object's plus 2 * boundaryRH, one screen width to
+			// its right, so the mirror shows at the right edge however long the object stays there.
+			transform.position = edgeMirrorObject.transform.position + new Vector3(GameController.gc.boundaryRH, 0, 0) * 2f;
 		}
 	}
 }

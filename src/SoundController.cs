@@ -65,6 +65,10 @@ public class SoundController : MonoBehaviour {
         CancelInvoke ();
         InvokeRepeating ("PlayAmbientSound", 1f, 20f);
     }   
+    void Update() { // move the fades and play the queued song every frame
+        FadeHandler ();
+        PlaySong ();
+    }
     void CreateAudioSources() { // CREATE NUMBER OF AUDIOSOURCES REQUIRED
         for (int i = 0; i < numberOfAudioSources; i++) {
             AudioSource a = gameObject.AddComponent<AudioSource> ();
