@@ -9,6 +9,7 @@ public static class Program {
 	public static void Main () {
 		Scene.Build ();
 		FrontEnd frontEnd = new FrontEnd (Console.Out);
+		frontEnd.Do ("show");
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
 			frontEnd.Do (line);

@@ -16,15 +16,11 @@ public class EveryPlay_CustomController : MonoBehaviour {
 	}
 
 	public void Start_EveryPlay_Recording () {
-		if (everyPlayIsSupported) {
-			Everyplay.StartRecording ();
-		}
+		Everyplay.StartRecording ();
 	}
 
 	public void Stop_EveryPlay_Recording () {
-		if (Everyplay.IsRecording ()) {
-			Everyplay.StopRecording ();
-		}
+		Everyplay.StopRecording ();
 	}
 
 	public void TakeThumbnail_EveryPlay (float delay_) {
@@ -32,9 +28,7 @@ public class EveryPlay_CustomController : MonoBehaviour {
 	}
 
 	void TakeThumbnail () {
-		if (Everyplay.IsRecording ()) {
-			Everyplay.TakeThumbnail ();
-		}
+		Everyplay.TakeThumbnail ();
 	}
 
 	public void UpdateHighestMult (int mult_) {

@@ -227,6 +227,7 @@ namespace UnityEngine {
 			Time.time = 0f;
 			Input.Clear();
 			Everyplay.Reset();
+			exceptions = 0;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
 				Type[] types;
 				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }

@@ -11,8 +11,6 @@ public static class Everyplay {
 
 	public static bool IsSupported() { return true; }
 	public static bool IsRecording() { return recording; }
-	public static int ThumbnailsTaken() { return thumbnails; }
-	public static object GetMetadata(string key_) { return metadata.TryGetValue(key_, out object v) ? v : null; }
 
 	public static void StartRecording() {
 		Debug.Log("Everyplay: start recording");
