@@ -68,7 +68,6 @@ namespace UnityEngine {
 		public Transform transform { get; }
 		public GameObject gameObject { get { return this; } }
 
-		public GameObject() : this("GameObject") { }
 		public GameObject(string name_) {
 			name = name_;
 			transform = new Transform();
@@ -172,8 +171,6 @@ namespace UnityEngine {
 			return co;
 		}
 
-		public void StopAllCoroutines() { Engine.coroutines.RemoveAll(co => co.owner == this); }
-
 		public void Invoke(string method_, float time_) { InvokeRepeating(method_, time_, 0f); }
 
 		public void InvokeRepeating(string method_, float time_, float repeatRate_) {
@@ -181,7 +178,6 @@ namespace UnityEngine {
 		}
 
 		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string method_) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == method_); }
 	}
 
 	/// <summary>

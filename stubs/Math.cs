@@ -9,7 +9,6 @@ namespace UnityEngine {
 		public Vector2(float x_, float y_) { x = x_; y = y_; }
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
@@ -50,8 +49,6 @@ namespace UnityEngine {
 		public static Vector3 operator / (Vector3 a_, float d_) { return new Vector3(a_.x / d_, a_.y / d_, a_.z / d_); }
 
 		public static Vector3 Lerp(Vector3 a_, Vector3 b_, float t_) { t_ = Mathf.Clamp01(t_); return a_ + (b_ - a_) * t_; }
-		public static float Distance(Vector3 a_, Vector3 b_) { return (a_ - b_).magnitude; }
-		public static Vector3 ClampMagnitude(Vector3 v_, float max_) { return v_.sqrMagnitude > max_ * max_ ? v_.normalized * max_ : v_; }
 		internal static Vector3 Scale(Vector3 a_, Vector3 b_) { return new Vector3(a_.x * b_.x, a_.y * b_.y, a_.z * b_.z); }
 		public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2})", x, y, z); }
 	}
@@ -94,8 +91,6 @@ namespace UnityEngine {
 		public static float Sin(float f_) { return (float)Math.Sin(f_); }
 		public static float Cos(float f_) { return (float)Math.Cos(f_); }
 		public static float Atan2(float y_, float x_) { return (float)Math.Atan2(y_, x_); }
-		public static float Abs(float f_) { return Math.Abs(f_); }
-		public static float Max(float a_, float b_) { return Math.Max(a_, b_); }
 		public static float Clamp01(float f_) { return f_ < 0f ? 0f : f_ > 1f ? 1f : f_; }
 	}
 
@@ -122,7 +117,6 @@ namespace UnityEngine {
 		internal List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 
 		internal Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
