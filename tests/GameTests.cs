@@ -74,19 +74,15 @@ public class GameTests : IDisposable {
 		Do("lift", "wait 0.5");
 	}
 
-	int Kill(int count_) {
-		int killed = 0;
-		while (killed < count_) {
+	// shoots count_ bubbles one by one, each with a body shot
+	void Kill(int count_) {
+		for (int i = 0; i < count_; i++) {
 			WaitFor(() => Enemies().Length > 0, 10f);
 			BubbleObjectController b = Enemies()[0];
 			Aim(b, 3.5f, false);
-			string before = Do("show");
 			Fire();
-			if (b.gameObject.activeSelf) throw new Exception(killed + "\n" + before + Do("show"));
 			Assert.False(b.gameObject.activeSelf);
-			killed++;
 		}
-		return killed;
 	}
 
 	static int Score { get { return PlayerController.pc.GetScore(); } }
