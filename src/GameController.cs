@@ -251,10 +251,10 @@ public class GameController : MonoBehaviour
         }
         else
         {
-            // This restores the saved endless level without bounding it to the level list. A
-            // stored value above numberOfLevels is only pulled back to the random wave when
-            // AdvanceLevel wraps it.
+            // A stored value above numberOfLevels resumes on the random wave, the last entry,
+            // as AdvanceLevel pins it.
             level = PlayerPrefs.GetInt("EndlessModeLevel", 0);
+            if (level >= numberOfLevels) level = levelEnemyConfigurationList.Count - 1;
         }
     }
 
@@ -1029,7 +1029,7 @@ public class GameController : MonoBehaviour
         else
         {
             // Endless progress is saved before the wrap-around below, so the stored level can
-            // exceed numberOfLevels. SetLevel later restores that raw value as the level index.
+            // exceed numberOfLevels. SetLevel later pins that value to the random wave.
             endlessModeLevel = level;
             PlayerPrefs.SetInt("EndlessModeLevel", endlessModeLevel);
             UpdateEndlessModeLevelText();

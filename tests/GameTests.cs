@@ -568,5 +568,10 @@ public class GameTests : IDisposable {
 		Assert.Equal(151, PlayerPrefs.GetInt("EndlessModeLevel", 0));
 		Do("wait 0.1");
 		Assert.Contains("Level: C L I \n", Do("show"));
+
+		// an endless run saved past the last fixed wave resumes on the random wave
+		Do("tap Home", "tap Play", "tap Endless", "touch 100 240 700 240", "wait 0.1", "lift");
+		Assert.Equal(150, Gc.level);
+		WaitFor(() => Enemies().Length > 0, 6f);
 	}
 }
