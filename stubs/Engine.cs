@@ -56,8 +56,6 @@ namespace UnityEngine {
 			}
 			return found.ToArray();
 		}
-
-		public override string ToString() { return name; }
 	}
 
 	public sealed class GameObject : Object {
@@ -323,8 +321,7 @@ namespace UnityEngine {
 			}
 			if (m == null) return;
 			try {
-				object result = m.Invoke(mb_, arg_ == null ? null : new[] { arg_ });
-				if (result is IEnumerator routine) mb_.StartCoroutine(routine);
+				m.Invoke(mb_, arg_ == null ? null : new[] { arg_ });
 			} catch (TargetInvocationException e) {
 				exceptions++;
 				Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + type.Name + "." + message_ + "\n" + e.InnerException.StackTrace);
