@@ -245,7 +245,7 @@ namespace UnityEngine {
 			frame++;
 			Time.time = frame * Time.fixedDeltaTime;
 			Time.deltaTime = Time.fixedDeltaTime;
-			List<MonoBehaviour> live = Live();
+			MonoBehaviour[] live = Object.FindObjectsOfType<MonoBehaviour>();
 			foreach (MonoBehaviour mb in live) {
 				if (!mb.started && Runs(mb)) {
 					mb.started = true;
@@ -254,7 +254,7 @@ namespace UnityEngine {
 			}
 			foreach (MonoBehaviour mb in live) if (mb.started && Runs(mb)) Send(mb, "FixedUpdate");
 			Physics2D.Step();
-			foreach (MonoBehaviour mb in Live()) if (mb.started && Runs(mb)) Send(mb, "Update");
+			foreach (MonoBehaviour mb in Object.FindObjectsOfType<MonoBehaviour>()) if (mb.started && Runs(mb)) Send(mb, "Update");
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (coroutines.Contains(co) && frame >= co.wakeFrame && Time.time >= co.wakeTime - 0.0001f && !Step(co)) coroutines.Remove(co);
 			}
@@ -267,14 +267,6 @@ namespace UnityEngine {
 			Input.EndFrame();
 		}
 
-		static List<MonoBehaviour> Live() {
-			List<MonoBehaviour> live = new List<MonoBehaviour>();
-			foreach (GameObject go in objects) {
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components) if (c is MonoBehaviour mb) live.Add(mb);
-			}
-			return live;
-		}
 
 		static bool Runs(MonoBehaviour mb_) { return !mb_.destroyed && mb_.enabled && mb_.awoken && mb_.gameObject.activeInHierarchy; }
 
