@@ -220,7 +220,7 @@ public static class Scene {
 		txt.level = Label ("Level", pre, "");
 		txt.gameModeWatermarkInPreScreen = Label ("Watermark", pre, "");
 		uic.inGameTapToStart = Label ("TapToStart", pre, "touch both halves of the screen to start").gameObject;
-		uic.shareReplayButton = UIButton ("ShareReplay", pre, null);
+		uic.shareReplayButton = UIButton ("ShareReplay", pre, () => EveryPlay_CustomController.epcc.Share_EveryPlay_Replay ());
 		uic.inPreGameShareReplayText = Label ("ShareReplayText", pre, "share your replay").gameObject;
 		StateButton ("Home", pre, GAME_STATE.inStartScreen, false);
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Drives the replay recorder: starts and stops the recording, takes its thumbnail and hands the
-/// run's highest multiplier, score and level to the recording's metadata.
+/// run's highest multiplier, score and level to the recording's metadata, and shares the last
+/// recording.
 /// </summary>
 public class EveryPlay_CustomController : MonoBehaviour {
 
@@ -21,6 +22,10 @@ public class EveryPlay_CustomController : MonoBehaviour {
 
 	public void Stop_EveryPlay_Recording () {
 		Everyplay.StopRecording ();
+	}
+
+	public void Share_EveryPlay_Replay () {
+		Everyplay.ShowSharingModal ();
 	}
 
 	public void TakeThumbnail_EveryPlay (float delay_) {

@@ -27,6 +27,10 @@ public static class Everyplay {
 		metadata[key_] = value_;
 	}
 
+	public static void ShowSharingModal() {
+		Debug.Log("Everyplay: sharing the last recording");
+	}
+
 	public static void TakeThumbnail() {
 		Debug.Log("Everyplay: thumbnail");
 		thumbnails++;

@@ -381,6 +381,11 @@ public class GameTests : IDisposable {
 		Assert.Equal(1, PlayerPrefs.GetInt("EndlessModeLevel", 0));
 		Assert.Equal(Score, PlayerPrefs.GetInt("EndlessModeScore", 0));
 		Assert.True(Score >= 280);
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.IO.TextWriter console = Console.Out;
+		Console.SetOut(log);
+		try { Do("tap ShareReplay"); } finally { Console.SetOut(console); }
+		Assert.Contains("Everyplay: sharing the last recording", log.ToString());
 
 		Do("tap Close", "touch 100 240 700 240", "wait 0.1", "lift");
 		WaitForWave();
