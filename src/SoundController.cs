@@ -155,7 +155,7 @@ public class SoundController : MonoBehaviour {
         bool alreadyPlaying = false;
 
         for (int i = 0; i < audioClips.Length; i++) {
-            if (audioClips[i] == audio_) {
+            if (audioClips[i] == audio_ && audioSources[i].isPlaying) {
                 alreadyPlaying = true;
             }
         }
@@ -178,6 +178,7 @@ public class SoundController : MonoBehaviour {
         for (int i = 0; i < audioSources.Length; i++) {
             if (!audioSources[i].isPlaying) {
                 audioSources[i].clip = audio_;
+                audioClips[i] = audio_;
                 audioSources[i].timeSamples = audioSources[i].clip.samples - 1; 
                 audioSources[i].pitch = -1;
                 audioSources[i].Play();

@@ -464,6 +464,13 @@ public class GameTests : IDisposable {
 		Assert.True(music.isPlaying);
 		Assert.Equal(0.5f, music.volume);
 
+		// a clip played once and finished plays again
+		AudioClip blip = new AudioClip("blip", 0.1f);
+		sc.PlaySoundOnce(blip);
+		Do("wait 0.2");
+		sc.PlaySoundOnce(blip);
+		Assert.Contains("blip", Do("show"));
+
 		sc.AddSoundToSong(sc.hatList, new AudioClip("hat", 0.2f));
 		WaitFor(() => sc.hatList.Count == 0, 0.6f);
 		Assert.Contains("sounds: hat", Do("show"));
