@@ -1278,7 +1278,7 @@ public class PlayerController : MonoBehaviour {
 
 
 	/// <summary>
-	/// Turret, fast shot, vortex and time warp each last 3 s through _DeactivatePowerup. Shield
+	/// Turret, fast shot, vortex and time warp each last 3 s from the last pickup through _DeactivatePowerup. Shield
 	/// lasts until a hit, and four-way shot fires four pooled projectiles at 45, 135, 225 and 315
 	/// degrees from the ship's facing.
 	/// </summary>
@@ -1346,10 +1346,18 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	GameObject[] activeEnemies = new GameObject[0];
+	// the pickups of each power-up still running; only the last to end turns it off
+	int[] powerupsRunning = new int[(int)POWERUP.end];
 
 	private IEnumerator _DeactivatePowerup(POWERUP p_)
 	{
+		powerupsRunning [(int)p_]++;
 		yield return new WaitForSeconds (3);
+		powerupsRunning [(int)p_]--;
+		if (powerupsRunning [(int)p_] > 0)
+		{
+			yield break;
+		}
 		switch (p_) 
 		{
 		case POWERUP.turret:
