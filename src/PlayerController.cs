@@ -597,8 +597,8 @@ public class PlayerController : MonoBehaviour {
 
 
 	
-		// All four rays share range 8 and the enemy layer mask built in Awake; that 8 must match
-		// the full-length range handed to the projectiles when nothing is hit.
+		// All four rays share range and the enemy layer mask built in Awake; the same range is
+		// handed to the projectiles when nothing is hit.
 		hit1 = Physics2D.Raycast (shootRay1.origin, shootRay1.direction, range, shootableMask);
 		hit2 = Physics2D.Raycast (shootRay2.origin, shootRay1.direction, range, shootableMask);
 		hit3 = Physics2D.Raycast (shootRay3.origin, shootRay1.direction, range, shootableMask);
@@ -778,10 +778,10 @@ public class PlayerController : MonoBehaviour {
 		} 
 		else 
 		{
-			currentProjectile.GetComponent <Projectile01Controller> ().UpdateRange (shootRay1.origin, 8);
-			currentProjectile2.GetComponent <Projectile01Controller> ().UpdateRange (shootRay2.origin, 8);
-			currentProjectile3.GetComponent <Projectile01Controller> ().UpdateRange (shootRay3.origin, 8);
-			currentProjectile4.GetComponent <Projectile01Controller> ().UpdateRange (shootRay4.origin, 8);
+			currentProjectile.GetComponent <Projectile01Controller> ().UpdateRange (shootRay1.origin, range);
+			currentProjectile2.GetComponent <Projectile01Controller> ().UpdateRange (shootRay2.origin, range);
+			currentProjectile3.GetComponent <Projectile01Controller> ().UpdateRange (shootRay3.origin, range);
+			currentProjectile4.GetComponent <Projectile01Controller> ().UpdateRange (shootRay4.origin, range);
 
 			currentProjectile.SetActive (true);
 			currentProjectile2.SetActive (true);
