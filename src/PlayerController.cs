@@ -634,7 +634,7 @@ public class PlayerController : MonoBehaviour {
 
 				hitPE = ObjectPool.pool.ReturnObject(POOL_TYPE.particleEffect_Hit);
 				hitPE.transform.position = hit1.point;
-				hitPE.gameObject.SetActive (true);
+				hitPE.SetActive (true);
 
 				// Example: origin at (0,0) and hit point at (3,4) gives 5, and all four lasers are
 				// then drawn 5 units long from their own origins.
@@ -671,7 +671,7 @@ public class PlayerController : MonoBehaviour {
 
 				hitPE = ObjectPool.pool.ReturnObject(POOL_TYPE.particleEffect_Hit);
 				hitPE.transform.position = hit2.point;
-				hitPE.gameObject.SetActive (true);
+				hitPE.SetActive (true);
 
 				distLaserTravelled = (shootRay2.origin - hit2.point).magnitude;
 				currentHit = hit2;
@@ -708,7 +708,7 @@ public class PlayerController : MonoBehaviour {
 
 				hitPE = ObjectPool.pool.ReturnObject(POOL_TYPE.particleEffect_Hit);
 				hitPE.transform.position = hit3.point;
-				hitPE.gameObject.SetActive (true);
+				hitPE.SetActive (true);
 
 				distLaserTravelled = (shootRay3.origin - hit3.point).magnitude;
 				currentHit = hit3;
@@ -744,7 +744,7 @@ public class PlayerController : MonoBehaviour {
 
 				hitPE = ObjectPool.pool.ReturnObject(POOL_TYPE.particleEffect_Hit);
 				hitPE.transform.position = hit4.point;
-				hitPE.gameObject.SetActive (true);
+				hitPE.SetActive (true);
 
 				distLaserTravelled = (shootRay4.origin - hit4.point).magnitude;
 				currentHit = hit4;
@@ -846,7 +846,7 @@ public class PlayerController : MonoBehaviour {
 			explosionFX = ObjectPool.pool.ReturnObject (POOL_TYPE.particleEffect_InnerExplosion);
 			explosionFX.transform.position = hit_.point;
 			explosionFX.SetActive (true);
-			hit_.collider.transform.gameObject.SetActive (false);
+			hit_.collider.gameObject.SetActive (false);
 
 			multiHitPosition = hit_.point;
 
@@ -887,7 +887,7 @@ public class PlayerController : MonoBehaviour {
 		explosionFX = ObjectPool.pool.ReturnObject (POOL_TYPE.particleEffect_CircleExplosion);
 		explosionFX.transform.position = other.transform.position;
 		explosionFX.SetActive (true);
-		other.transform.gameObject.SetActive (false);
+		other.SetActive (false);
 
 		if (timer_bonus > 0) {
 			AddMultiplier (1);
@@ -989,7 +989,7 @@ public class PlayerController : MonoBehaviour {
 		{
 
 			if (other_.tag == "enemy") {
-				DestroyEnemy (other_.gameObject);
+				DestroyEnemy (other_);
 			}
 
 			explosionFX = ObjectPool.pool.ReturnObject ( POOL_TYPE.particleEffect_InnerExplosion);

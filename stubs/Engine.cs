@@ -64,7 +64,6 @@ namespace UnityEngine {
 		internal bool active = true;
 		internal List<Component> components = new List<Component>();
 		public Transform transform { get; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject(string name_) {
 			name = name_;
