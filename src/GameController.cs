@@ -46,7 +46,7 @@ public class GameController : MonoBehaviour
     public int level = 0;
     public int levelEndlessMode = 0;
     private List<List<POOL_TYPE>> levelEnemyConfigurationList = new List<List<POOL_TYPE>>();
-    private List<List<bool>> levelEnemyProtectionCOnfigurationList = new List<List<bool>>();
+    private List<List<bool>> levelEnemyProtectionConfigurationList = new List<List<bool>>();
     /// <summary>
     /// This starts at -1 and AddLevel adds one per entry, so it always ends as the index of the
     /// last entry (Count - 1), not the count. With the 150 fixed waves plus one random wave it ends
@@ -456,10 +456,10 @@ public class GameController : MonoBehaviour
     /// in step by index: entry n of the type list pairs with entry n of the protection list, and
     /// slot k of each pairs with the k-th large enemy spawned.
     /// </summary>
-    private void AddLevel(POOL_TYPE type1_, bool a_, POOL_TYPE type2_, bool b_, POOL_TYPE type3_, bool c_, POOL_TYPE type4_, bool d_)
+    private void AddLevel(POOL_TYPE type1_, bool protection1_, POOL_TYPE type2_, bool protection2_, POOL_TYPE type3_, bool protection3_, POOL_TYPE type4_, bool protection4_)
     {
         levelEnemyConfigurationList.Add(new List<POOL_TYPE>() { type1_, type2_, type3_, type4_ });
-        levelEnemyProtectionCOnfigurationList.Add(new List<bool>() { a_, b_, c_, d_ });
+        levelEnemyProtectionConfigurationList.Add(new List<bool>() { protection1_, protection2_, protection3_, protection4_ });
         numberOfLevels += 1;
     }
 
@@ -497,10 +497,10 @@ public class GameController : MonoBehaviour
         levelEnemyConfigurationList[levelEnemyConfigurationList.Count - 1][2] = ReturnRandomEnemyType();
         levelEnemyConfigurationList[levelEnemyConfigurationList.Count - 1][3] = ReturnRandomEnemyType();
 
-        levelEnemyProtectionCOnfigurationList[levelEnemyProtectionCOnfigurationList.Count - 1][0] = ReturnRandomBoolean();
-        levelEnemyProtectionCOnfigurationList[levelEnemyProtectionCOnfigurationList.Count - 1][1] = ReturnRandomBoolean();
-        levelEnemyProtectionCOnfigurationList[levelEnemyProtectionCOnfigurationList.Count - 1][2] = ReturnRandomBoolean();
-        levelEnemyProtectionCOnfigurationList[levelEnemyProtectionCOnfigurationList.Count - 1][3] = ReturnRandomBoolean();
+        levelEnemyProtectionConfigurationList[levelEnemyProtectionConfigurationList.Count - 1][0] = ReturnRandomBoolean();
+        levelEnemyProtectionConfigurationList[levelEnemyProtectionConfigurationList.Count - 1][1] = ReturnRandomBoolean();
+        levelEnemyProtectionConfigurationList[levelEnemyProtectionConfigurationList.Count - 1][2] = ReturnRandomBoolean();
+        levelEnemyProtectionConfigurationList[levelEnemyProtectionConfigurationList.Count - 1][3] = ReturnRandomBoolean();
     }
 
     #endregion
@@ -961,7 +961,7 @@ public class GameController : MonoBehaviour
                         enemy = ObjectPool.pool.ReturnEnemy(ENEMY_SIZE.largeEnemy, levelEnemyConfigurationList[level][largeEnemiesSpawned]);
                         enemy.transform.position = spawnPoint.transform.position;						
                         enemy.GetComponent<BubbleObjectController>().type = levelEnemyConfigurationList[level][largeEnemiesSpawned];
-                        enemy.GetComponent<BubbleObjectController>().ToggleOuterProtection(levelEnemyProtectionCOnfigurationList[level][largeEnemiesSpawned]) ;
+                        enemy.GetComponent<BubbleObjectController>().ToggleOuterProtection(levelEnemyProtectionConfigurationList[level][largeEnemiesSpawned]) ;
                         spawnPoint.SetActive(false);
                         enemy.SetActive(true);
                         startGameTime = Time.time;

@@ -119,7 +119,7 @@ public class ObjectPool : MonoBehaviour {
 	private List<GameObject> particleEffect_OuterProtExplosion_List = new List<GameObject>();
 	private List<GameObject> particleEffect_InnerProtExplosion_List = new List<GameObject>();
 	private List<GameObject> particleEffect_CircleProtExplosion_List = new List<GameObject>();
-	private List<GameObject> plyerEngineEffect_List = new List<GameObject>();
+	private List<GameObject> playerEngineEffect_List = new List<GameObject>();
 	private List<GameObject> fourWayProjectile_List = new List<GameObject>();
 	private List<GameObject> trap_List = new List<GameObject>();
 
@@ -180,7 +180,7 @@ public class ObjectPool : MonoBehaviour {
 		BuildPool(particleEffect_OuterProtExplosionPrefab, numberOfParticleEffect_OuterProtExplosion, particleEffect_OuterProtExplosionParent, particleEffect_OuterProtExplosion_List);
 		BuildPool(particleEffect_InnerProtExplosionPrefab, numberOfParticleEffect_InnerProtExplosion, particleEffect_InnerProtExplosionParent, particleEffect_InnerProtExplosion_List);
 		BuildPool(particleEffect_CircleProtExplosionPrefab, numberOfParticleEffect_CircleProtExplosion, particleEffect_CircleProtExplosionParent, particleEffect_CircleProtExplosion_List);
-		BuildPool(playerEngineEffectPrefab, numberOfPlayerEngineEffect, playerEngineEffectParent, plyerEngineEffect_List);
+		BuildPool(playerEngineEffectPrefab, numberOfPlayerEngineEffect, playerEngineEffectParent, playerEngineEffect_List);
 		BuildPool(fourWayProjectilePrefab, numberOffourWayProjectile, fourWayProjectileParent, fourWayProjectile_List);
 		BuildPool(trapPrefab, numberOfTraps, trapParent, trap_List);
 
@@ -228,7 +228,7 @@ public class ObjectPool : MonoBehaviour {
 		DeactivateAllObjectsInList(particleEffect_InnerProtExplosion_List);
 		DeactivateAllObjectsInList(particleEffect_CircleProtExplosion_List);
 
-		DeactivateAllObjectsInList(plyerEngineEffect_List);
+		DeactivateAllObjectsInList(playerEngineEffect_List);
 		DeactivateAllObjectsInList(fourWayProjectile_List);
 		DeactivateAllObjectsInList(trap_List);
      }
@@ -533,11 +533,11 @@ public class ObjectPool : MonoBehaviour {
 			}
 			break;
 			case POOL_TYPE.playerEngineEffect:
-			for (int i = 0; i < plyerEngineEffect_List.Count; i++) 
+			for (int i = 0; i < playerEngineEffect_List.Count; i++) 
 			{
-				if (!plyerEngineEffect_List[i].activeSelf)
+				if (!playerEngineEffect_List[i].activeSelf)
 				{
-					return plyerEngineEffect_List[i];
+					return playerEngineEffect_List[i];
 				}
 			}
 			break;

@@ -58,7 +58,7 @@ public class PlayerController : MonoBehaviour {
 
 	private bool				updateEveryPlayUI;
 
-	private int					highestMultipier = 1;
+	private int					highestMultiplier = 1;
 
 	private bool				teleportedOut;
 	private bool				teleportingInToStart;
@@ -1176,8 +1176,8 @@ public class PlayerController : MonoBehaviour {
 		transform.position = Vector3.up * -2;
 		transform.rotation = Quaternion.Euler(Vector3.zero);
 		ResetMultiplier ();
-		highestMultipier = 1;
-		EveryPlay_CustomController.epcc.UpdateHighestMult (highestMultipier);
+		highestMultiplier = 1;
+		EveryPlay_CustomController.epcc.UpdateHighestMult (highestMultiplier);
 		timer_bonus = 0;
 		DeactivateShield ();
 
@@ -1218,9 +1218,9 @@ public class PlayerController : MonoBehaviour {
 		scrollingTextGO.GetComponent <MultiScrollingText>().UpdateData (multiHitPosition, "+ multi");
 		scrollingTextGO.SetActive (true);
 
-		if (bonus > highestMultipier) {
-			highestMultipier = bonus;
-			EveryPlay_CustomController.epcc.UpdateHighestMult (highestMultipier);
+		if (bonus > highestMultiplier) {
+			highestMultiplier = bonus;
+			EveryPlay_CustomController.epcc.UpdateHighestMult (highestMultiplier);
 
 			if (destroyed < 24) 
 			{
@@ -1262,9 +1262,9 @@ public class PlayerController : MonoBehaviour {
 		}
 
 
-		if (bonus > highestMultipier) {
-			highestMultipier = bonus;
-			EveryPlay_CustomController.epcc.UpdateHighestMult (highestMultipier);
+		if (bonus > highestMultiplier) {
+			highestMultiplier = bonus;
+			EveryPlay_CustomController.epcc.UpdateHighestMult (highestMultiplier);
 
 			if (destroyed < 24) 
 			{

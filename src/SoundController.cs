@@ -139,15 +139,15 @@ public class SoundController : MonoBehaviour {
     }
 
     public void ModifyVolume(AudioClip audio_, float volume_) {
-        int tempInt = -1;
+        int sourceIndex = -1;
         for (int i = 0; i < audioClips.Length; i++) {
             if (audioClips[i] == audio_) {
-                tempInt = i;
+                sourceIndex = i;
             }
         }
 
-        if (tempInt != -1) {
-            audioSources[tempInt].volume = volume_;
+        if (sourceIndex != -1) {
+            audioSources[sourceIndex].volume = volume_;
         }
     }
 
