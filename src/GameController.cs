@@ -123,7 +123,7 @@ public class GameController : MonoBehaviour
         for(int i = 0; i < 28; i++)
         {
             go = ObjectPool.pool.ReturnObjectByIndex(POOL_TYPE.enemyPositionIndicator, i);
-            go.transform.position = (Vector3)RandomiseScreenLocation();
+            go.transform.position = RandomiseScreenLocation();
         }
     }
 

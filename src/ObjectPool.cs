@@ -251,7 +251,7 @@ public class ObjectPool : MonoBehaviour {
 		{
 			GameObject clone;
 
-			clone = Instantiate(prefab_) as GameObject;
+			clone = Instantiate(prefab_);
 
 			clone.transform.parent = parent_.transform;
 
@@ -268,7 +268,7 @@ public class ObjectPool : MonoBehaviour {
 		for (int i = 0; i < numberOfEnemy_; i++) 
 		{
 			GameObject clone;
-			clone = Instantiate(prefab_) as GameObject;
+			clone = Instantiate(prefab_);
 			clone.GetComponent<BubbleObjectController> ().size = size_;
 
 			switch (size_) 
