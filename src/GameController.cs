@@ -118,9 +118,8 @@ public class GameController : MonoBehaviour
 
     public void RandomiseEnemyStartPositions()
     {
-        // 28 must match the number of enemyPositionIndicator objects in the pool and the
-        // spawn-point count checked in PersistantCode.
-        for(int i = 0; i < 28; i++)
+        // Every enemyPositionIndicator in the pool gets a random position.
+        for(int i = 0; i < ObjectPool.pool.numberOfSpawnPoints; i++)
         {
             go = ObjectPool.pool.ReturnObjectByIndex(POOL_TYPE.enemyPositionIndicator, i);
             go.transform.position = RandomiseScreenLocation();
@@ -839,13 +838,13 @@ public class GameController : MonoBehaviour
         // Detect if game is ongoing
         if (currentGameState == GAME_STATE.inGame)
         {
-            // Before play starts, one spawn indicator is released each frame until 28 are out.
+            // Before play starts, one spawn indicator is released each frame until all are out.
             // Only then does startGame flip and the spawn timer restart.
             if (!startGame)
             {
                 spawner.GetComponent<SpawnerController>().Explode();
                 // Spawn ons at start of new level
-                if (spawnPointsSpawned < 28)
+                if (spawnPointsSpawned < ObjectPool.pool.numberOfSpawnPoints)
                 {
                     if (releaseTheSpawns)
                     {
