@@ -266,7 +266,6 @@ namespace UnityEngine {
 			Input.EndFrame();
 		}
 
-
 		static bool Runs(MonoBehaviour mb_) { return !mb_.destroyed && mb_.enabled && mb_.awoken && mb_.gameObject.activeInHierarchy; }
 
 		internal static void Wake(MonoBehaviour mb_) {
